@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+public class ContactsLoader
+    {
+	   /// <summary>
+	   /// Initialized here so the list starts empty rather than null.
+	   /// </summary>
+	   public List<Contact> ToLoad=new List<Contact>();
+	   public ContactsLoader ()
+	   {
+	   }
+    }

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Tacticsoft
+{
+	public interface ITableViewDataSource
+	{
+		int GetNumberOfRowsForTableView (TableView tableView);
+		float GetHeightForRowInTableView (TableView tableView, int row);
+		TableViewCell GetCellForRowInTableView (TableView tableView, int row);
+	}
+}
