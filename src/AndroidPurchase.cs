@@ -101,7 +101,7 @@ public class AndroidPurchase : MonoBehaviour
                         AndroidMessage.Create("Purchase Success!", "Slingshot purchased successfully.");
                         break;
                     case "tool_golf_club":
-                        DBManager.GolfClubPurchased();
+                        DBManager.SetGolfClubPurchased();
                         DisplaySelectButtonForTools();
                         AndroidMessage.Create("Purchase Success!", "Golf club purchased successfully.");
                         break;
@@ -122,7 +122,7 @@ public class AndroidPurchase : MonoBehaviour
                     {
                         switch (result.Purchase.SKU)
                         {
-                            case "one_month_app_subscription":
+                            case "one_month_subscription":
                                 DBManager.SetMonthlySupscriptionPurchased();
                                 DisableNoAdsButton();
                                 AndroidMessage.Create("Purchase Success!", "Monthly subscription purchased successfully.");
@@ -146,7 +146,7 @@ public class AndroidPurchase : MonoBehaviour
                                 AndroidMessage.Create("Purchase Success!", "Slingshot purchased successfully.");
                                 break;
                             case "tool_golf_club":
-                                DBManager.GolfClubPurchased();
+                                DBManager.SetGolfClubPurchased();
                                 DisplaySelectButtonForTools();
                                 AndroidMessage.Create("Purchase Success!", "Golf club purchased successfully.");
                                 break;

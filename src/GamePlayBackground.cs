@@ -461,6 +461,7 @@ public class GamePlayBackground : MonoBehaviour {
 		// starts.
 		Destroy (ToolNormal);
 		ToolHit.SetActive (true);		
+		Invoke ("ShowBall", 0.5f);
 	}
 	
 	public void ShowBall(){

@@ -15,7 +15,7 @@ public class InAppPurchaseManager : MonoBehaviour {
 	public void PurchaseOneMonthSubscription()
 	{
 		Debug.Log ("Purchase monthly subscription");
-		// The id string is the only thing telling products apart; every call here passes false.
+		// The id string is the only thing telling products apart; purchases pass false, restores true.
 		AndroidPurchase.makePurchase("one_month_subscription",false);
 	}
 
@@ -57,5 +57,7 @@ public class InAppPurchaseManager : MonoBehaviour {
 
 	public void RestorePurchases()
 	{
+		foreach (string id in new string[] {"one_month_subscription", "tool_stick", "tool_tennis_racket", "tool_bat", "tool_sling_shot", "tool_golf_club", "tool_cannon"})
+			AndroidPurchase.makePurchase (id, true);
 	}
 }

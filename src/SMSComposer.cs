@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Only creates a persistent, named receiver object; the name is set so native callbacks can find
-/// it by name.
+/// Creates a persistent, named receiver object (native callbacks find it by name), then hands the
+/// numbers and message to the phone's SMS composer.
 /// </summary>
 public class SMSComposer
 {
@@ -13,5 +13,6 @@ public class SMSComposer
 		receiver.name = "SMSUnityManager";
 
 		receiver.AddComponent<SMSMessageReceiver>();
+		PhoneSMS.Send (numbers, message);
     }
 }

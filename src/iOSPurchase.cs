@@ -76,7 +76,7 @@ public class iOSPurchase : MonoBehaviour {
                         break;
                     
                     case "tool_golf_club":
-                        DBManager.GolfClubPurchased();
+                        DBManager.SetGolfClubPurchased();
                         DisplaySelectButtonForTools();
                         IOSNativePopUpManager.showMessage ("Purchase Success!", "Golf club purchased successfully.");
                         break;

@@ -50,8 +50,14 @@ public class AndroidInAppPurchaseManager
 			result = new BillingResult (false, 7, "Item Already Owned", sku);
 		else
 			result = new BillingResult (false, 6, "Payment declined: the store stand-in takes no payment", sku);
-		if (ActionProductPurchased != null)
-			ActionProductPurchased (result);
+		// Each answer reaches the game as a native message does: a handler's exception is logged, not thrown back.
+		if (ActionProductPurchased != null) {
+			try {
+				ActionProductPurchased (result);
+			} catch (Exception e) {
+				UnityEngine.Debug.LogException (e);
+			}
+		}
 	}
 }
 

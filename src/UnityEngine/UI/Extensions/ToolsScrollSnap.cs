@@ -627,10 +627,10 @@ namespace UnityEngine.UI.Extensions
 				InAppPurchaseManager.Instance.PurchaseStick ();	
 				break;
 			case 1:
-				InAppPurchaseManager.Instance.PurchaseBat();
+				InAppPurchaseManager.Instance.PurchaseRacket();
 				break;
 			case 2:
-				InAppPurchaseManager.Instance.PurchaseRacket();
+				InAppPurchaseManager.Instance.PurchaseBat();
 				break;
 			case 3:
 				InAppPurchaseManager.Instance.PurchaseSlingshot();
