@@ -26,10 +26,9 @@ public static class Scenes
 	static void Splash ()
 	{
 		Services (false);
-		SplashManager m = null;
 		GameObject canvas = Canvas ("Canvas");
 		GameObject revenue = UI ("RevenueDetailsView", canvas);
-		m = Obj ("SplashManager").AddComponent<SplashManager> ();
+		SplashManager m = Obj ("SplashManager").AddComponent<SplashManager> ();
 		m.MainCanvas = canvas;
 		m.RevenueDetailsView = revenue;
 		m.TotalMoneyText = Label ("TotalMoneyText", revenue);
@@ -64,8 +63,7 @@ public static class Scenes
 		// EmailManager asks its own object for the APIManager.
 		GameObject manager = Obj ("EmailManager");
 		manager.AddComponent<APIManager> ();
-		EmailManager m = null;
-		m = manager.AddComponent<EmailManager> ();
+		EmailManager m = manager.AddComponent<EmailManager> ();
 		m.RadioCheckedSprite = Art ("RadioChecked");
 		m.RadioSprite = Art ("Radio");
 		m.CancelSprite = Art ("Cancel");
@@ -85,8 +83,7 @@ public static class Scenes
 	{
 		Services (false);
 		GameObject canvas = Canvas ("Canvas");
-		HomeManager m = null;
-		m = Obj ("HomeManager").AddComponent<HomeManager> ();
+		HomeManager m = Obj ("HomeManager").AddComponent<HomeManager> ();
 		m.RemainingAttempts = Label ("RemainingAttempts", canvas);
 		m.RefillTimeLabel = Label ("RefillTimeLabel", canvas);
 		m.RemainingTime = Label ("RemainingTime", canvas);
@@ -101,8 +98,7 @@ public static class Scenes
 	{
 		Services (true);
 		GameObject canvas = Canvas ("Canvas");
-		MenuManager m = null;
-		m = Obj ("MenuManager").AddComponent<MenuManager> ();
+		MenuManager m = Obj ("MenuManager").AddComponent<MenuManager> ();
 		m.MainMenuUI = UI ("MainMenuUI", canvas);
 		m.MenuUI = UI ("MenuUI", m.MainMenuUI);
 		m.NoAdsEnableSprite = Art ("NoAdsEnable");
@@ -131,8 +127,7 @@ public static class Scenes
 		pager.GetComponent<RectTransform> ().sizeDelta = new Vector2 (1080, 800);
 		ScrollRect scroll = pager.AddComponent<ScrollRect> ();
 		scroll.content = Content (pager, Array.ConvertAll (ToolNames, n => n + "Panel"));
-		ToolsScrollSnap m = null;
-		m = pager.AddComponent<ToolsScrollSnap> ();
+		ToolsScrollSnap m = pager.AddComponent<ToolsScrollSnap> ();
 		m.ToolPanels = new GameObject[6];
 		m.ToolImages = new GameObject[6];
 		m.ToolRects = new Image[6];
@@ -164,8 +159,7 @@ public static class Scenes
 	{
 		Services (false);
 		GameObject canvas = Canvas ("Canvas");
-		ContactListManager m = null;
-		m = Obj ("ContactListManager").AddComponent<ContactListManager> ();
+		ContactListManager m = Obj ("ContactListManager").AddComponent<ContactListManager> ();
 		m.TableView = UI ("ContactList", canvas).AddComponent<TableView> ();
 		// A row: name and number labels, a toggle for picked, a button on the row.
 		GameObject cell = new GameObject ("ContactCell");
