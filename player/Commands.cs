@@ -68,7 +68,9 @@ public static class Commands
 		return true;
 	}
 
-	// `call Type.Method [arg]`: on the scene's component of that type, else the static method.
+	// `call Type.Method [arg]`: a public method of the scene's component of that type, as a scene
+	// button or event would call it, or a static query (one that returns a value). No setter of
+	// the game's records or the store's test hooks is reachable, so no purchase is passed by.
 	static void Call (string rest)
 	{
 		string[] parts = rest.Split (new char[] { ' ' }, 2);
@@ -76,15 +78,13 @@ public static class Commands
 		string arg = parts.Length > 1 ? parts [1].Trim () : null;
 		Type type = FindType (names [0]);
 		int count = arg == null ? 0 : 1;
-		MethodInfo method = type.GetMethods (BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
-			.Where (m => m.Name == names [1] && m.GetParameters ().Length == count)
-			.OrderBy (m => m.IsPublic ? 0 : 1).FirstOrDefault ();
+		MethodInfo method = type.GetMethods (BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+			.FirstOrDefault (m => m.Name == names [1] && m.GetParameters ().Length == count && (!m.IsStatic || m.ReturnType != typeof (void)));
 		if (method == null)
-			throw new ArgumentException ("no method " + parts [0] + " with " + count + " argument(s)");
+			throw new ArgumentException ("no public method or static query " + parts [0] + " with " + count + " argument(s)");
 		object target = null;
 		if (!method.IsStatic) {
-			// The scene's component, else the type's own Instance (SoundManager, LanguageManager...).
-			target = SceneComponent (type) ?? Instance (type);
+			target = SceneComponent (type);
 			if (target == null)
 				throw new ArgumentException ("no active " + type.Name + " in the scene");
 		}
@@ -206,15 +206,6 @@ public static class Commands
 		return UnityEngine.Object.FindObjectsOfType<MonoBehaviour> ().FirstOrDefault (c => type.IsInstanceOfType (c) && c.gameObject.activeInHierarchy);
 	}
 
-	static object Instance (Type type)
-	{
-		FieldInfo field = type.GetField ("Instance", BindingFlags.Public | BindingFlags.Static);
-		if (field != null)
-			return field.GetValue (null);
-		PropertyInfo property = type.GetProperty ("Instance", BindingFlags.Public | BindingFlags.Static);
-		return property == null ? null : property.GetValue (null);
-	}
-
 	static object Convert (string value, Type type)
 	{
 		if (type == typeof (string))
@@ -234,7 +225,7 @@ public static class Commands
 
 	static Accessor Member (Type type, string name)
 	{
-		BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+		BindingFlags flags = BindingFlags.Public | BindingFlags.Instance;
 		FieldInfo field = type.GetField (name, flags);
 		if (field != null)
 			return new Accessor { Type = field.FieldType, Get = field.GetValue, Set = field.SetValue };
