@@ -49,6 +49,8 @@ public static class Scenes
 		ScrollRect scroll = pager.AddComponent<ScrollRect> ();
 		scroll.content = Content (pager, "Page1", "Page2");
 		HorizontalScrollSnap snap = pager.AddComponent<HorizontalScrollSnap> ();
+		// Opens on the first page (StartingScreen is zero-based).
+		snap.StartingScreen = 0;
 		snap.AviteBulletSprite = Art ("ActiveBullet");
 		snap.InactiveBulletSprite = Art ("InactiveBullet");
 		snap.BulletPoint1 = Btn ("BulletPoint1", canvas, () => snap.GoToScreen (0));
@@ -128,6 +130,7 @@ public static class Scenes
 		ScrollRect scroll = pager.AddComponent<ScrollRect> ();
 		scroll.content = Content (pager, Array.ConvertAll (ToolNames, n => n + "Panel"));
 		ToolsScrollSnap m = pager.AddComponent<ToolsScrollSnap> ();
+		m.StartingScreen = 0;
 		m.ToolPanels = new GameObject[6];
 		m.ToolImages = new GameObject[6];
 		m.ToolRects = new Image[6];

@@ -53,7 +53,8 @@ public class BallScript : MonoBehaviour
 
 	bool WasTouchedOrClicked()
 	{
-		if (Input.GetButtonUp ("Jump") || Input.GetMouseButtonDown (0) || Input.touchCount > 0 && Input.touches [0].phase == TouchPhase.Ended)
+		// A touch also simulates mouse button 0 going down, so the mouse counts only without touches.
+		if (Input.GetButtonUp ("Jump") || Input.touchCount == 0 && Input.GetMouseButtonDown (0) || Input.touchCount > 0 && Input.touches [0].phase == TouchPhase.Ended)
 			return true;
 		
 		return false;

@@ -136,7 +136,7 @@ public class EmailManager : MonoBehaviour {
 
 	void OnDestroy() {
 		GameObject[] objs = FindObjectsOfType<GameObject>();
-		foreach(GameObject go in objs) { Destroy(go); }
+		foreach(GameObject go in objs) { if (go.scene == gameObject.scene) Destroy(go); }
 	}
 
 	public void PayPalSelected() {

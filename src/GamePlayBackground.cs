@@ -679,6 +679,7 @@ public class GamePlayBackground : MonoBehaviour {
 		if (DistanceCoveredForNextTile > 8.70F) {
 			if (NextShiningGrassIndex == 0) {
 				AddGroundWithGrassToFloor (true);
+				DistanceCoveredForNextTile = 0;
 				// This gives 3 or 4 plain tiles between shining ones.
 				NextShiningGrassIndex = Random.Range (3, 5);
 			}
@@ -1173,7 +1174,9 @@ public class GamePlayBackground : MonoBehaviour {
 	private void OnDestroy()
 	{
 		foreach (GameObject g in FindObjectsOfType<GameObject>()) {
-			Destroy (g);
+			if (g.scene == gameObject.scene) {
+				Destroy (g);
+			}
 		}
 	}
 }

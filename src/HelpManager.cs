@@ -33,7 +33,10 @@ public class HelpManager : MonoBehaviour {
 		GameObject[] listOfObjects = FindObjectsOfType<GameObject>();
 		foreach(GameObject objectInList in listOfObjects)
 		{
-			Destroy(objectInList);
+			if (objectInList.scene == gameObject.scene)
+			{
+				Destroy(objectInList);
+			}
 		}
 	}
 

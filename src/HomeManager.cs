@@ -119,7 +119,10 @@ public class HomeManager : MonoBehaviour {
 		GameObject[] listOfObjects = FindObjectsOfType<GameObject>();
 		foreach(GameObject objectInList in listOfObjects)
 		{
-			Destroy(objectInList);
+			if (objectInList.scene == gameObject.scene)
+			{
+				Destroy(objectInList);
+			}
 		}
 	}
 

@@ -153,7 +153,10 @@ public class MenuManager : MonoBehaviour
 		GameObject[] gameObjects = FindObjectsOfType<GameObject> ();
 		foreach (GameObject mGameObject in gameObjects)
 		{
-			Destroy(mGameObject);
+			if (mGameObject.scene == gameObject.scene)
+			{
+				Destroy(mGameObject);
+			}
 		}
 	}
 
@@ -274,6 +277,7 @@ public class MenuManager : MonoBehaviour
 		// without replacing the assigned sprite.
 		NoAdsButton.enabled = false;	
 		NoAdsButton.image.overrideSprite = NoAdsDisableSprite;
+		NoAds.GetComponent<Button> ().enabled = false;
 	}
 
 	public void OpenPrivacyPolicyURL()

@@ -43,7 +43,10 @@ public class ObstacleManager : MonoBehaviour
 		GameObject[] gameObjects = FindObjectsOfType<GameObject> ();
 		foreach (GameObject mGameObject in gameObjects)
 		{
-			Destroy(mGameObject);
+			if (mGameObject.scene == gameObject.scene)
+			{
+				Destroy(mGameObject);
+			}
 		}
 	}
 
@@ -195,16 +198,14 @@ public class ObstacleManager : MonoBehaviour
 		PreviousObstacle = CurrentObstacle;
 
 		float distance = DistanceManager.Instance.Yards;
-		// A distance of exactly 500 or 2000 matches no branch, so CurrentObstacle keeps its last
-		// value and the same obstacle repeats.
 		if (distance < 500)
 		{
 			CurrentObstacle = ObstacleFromFirstPhase ();
-		} else if (distance > 500 && distance < 2000) 
+		} else if (distance >= 500 && distance < 2000) 
 		{
 			CurrentObstacle = ObstacleFromSecondPhase ();
 		}
-		else if (distance > 2000) 
+		else if (distance >= 2000) 
 		{
 			CurrentObstacle = ObstacleFromThirdPhase ();
 		}

@@ -57,10 +57,12 @@ public class Splash : MonoBehaviour
 
 	void OnDestroy ()
 	{
-		// Destroys every active GameObject that FindObjectsOfType returns, not just this screen's
-		// objects.
+		// Destroys every active GameObject of this scene that FindObjectsOfType returns, not just
+		// this screen's objects; those kept across loads stay.
 		foreach (var obj in FindObjectsOfType<GameObject> ()) {
-			Destroy (obj);
+			if (obj.scene == gameObject.scene) {
+				Destroy (obj);
+			}
 		}
 	}
 
@@ -195,7 +197,7 @@ public class Splash : MonoBehaviour
 	{
 		yield return www;
 
-		// On error nothing changes and the state stays Start, so TapToReconnect retries
+		// On error the state stays Start and the offline screen shows, so TapToReconnect retries
 		// registration.
 		if (www.error == null) {
 			string ResponseString = www.text;
@@ -205,6 +207,8 @@ public class Splash : MonoBehaviour
 
 			CurrentState = SplashState.UserRegistered;
 			MonthlyRevenue ();
+		} else {
+			InternetChecker.State = InternetState.Off;
 		}
 	}
 
@@ -218,7 +222,8 @@ public class Splash : MonoBehaviour
 	{
 		yield return www;
 
-		// On error the state stays UserRegistered, so TapToReconnect requests the revenue again.
+		// On error the state stays UserRegistered and the offline screen shows, so TapToReconnect
+		// requests the revenue again.
 		if (www.error == null) {
 			string ResponseString = www.text;
 			JSONNode JSON = JSONNode.Parse (ResponseString);
@@ -231,6 +236,8 @@ public class Splash : MonoBehaviour
 
 			CurrentState = SplashState.GotMonthlyRevenue;
 			UpdateMonthlyRevenue (TotalAmountStr, RewardedAmountStr, DonatedAmountStr);
+		} else {
+			InternetChecker.State = InternetState.Off;
 		}
 	}
 
@@ -243,14 +250,13 @@ public class Splash : MonoBehaviour
 		AddRewardAmountGO (arrRewardAmt);
 		AddDonatedAmountGO (arrDonatedAmt);
 
-		// Digits are read at indexes 3 down to 0, so each amount string must be at least four
-		// characters long. Unit 0 gets the thousands digit and unit 3 the ones digit; for "0512"
-		// units 0 to 3 show 0, 5, 1, 2.
+		// Digits are read at indexes 3 down to 0; a shorter amount shows zeros in front. Unit 0
+		// gets the thousands digit and unit 3 the ones digit; for "512" units 0 to 3 show 0, 5, 1, 2.
 		for (int i = 0; i < 4; i++) {
 			
-			TotalAmountUnits [i].GetComponent<SpriteRenderer> ().sprite = YellowNumbers [arrTotalAmt [3 - i]];
-			RewardedAmountUnits [i].GetComponent<SpriteRenderer> ().sprite = YellowNumbers [arrRewardAmt [3 - i]];
-			DonatedAmountUnits [i].GetComponent<SpriteRenderer> ().sprite = YellowNumbers [arrDonatedAmt [3 - i]];
+			TotalAmountUnits [i].GetComponent<SpriteRenderer> ().sprite = YellowNumbers [3 - i < arrTotalAmt.Length ? arrTotalAmt [3 - i] : 0];
+			RewardedAmountUnits [i].GetComponent<SpriteRenderer> ().sprite = YellowNumbers [3 - i < arrRewardAmt.Length ? arrRewardAmt [3 - i] : 0];
+			DonatedAmountUnits [i].GetComponent<SpriteRenderer> ().sprite = YellowNumbers [3 - i < arrDonatedAmt.Length ? arrDonatedAmt [3 - i] : 0];
 		}
 
 		// The buttons appear half a second after the fade starts, and only from here, so play

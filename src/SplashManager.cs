@@ -166,7 +166,8 @@ public class SplashManager : MonoBehaviour
 	// Wait for device registration.
 	public IEnumerator WaitForDeviceRegistration (WWW www)
 	{
-		// On error the state stays Start, so TapToReconnect retries registration.
+		// On error the state stays Start and the offline screen shows, so TapToReconnect retries
+		// registration.
 		yield return www;
 
 		if (www.error == null) {
@@ -177,6 +178,8 @@ public class SplashManager : MonoBehaviour
 
 			CurrentState = SplashScreenState.UserRegistered;
 			MonthlyRevenue ();
+		} else {
+			InternetChecker.State = InternetState.Off;
 		}
 	}
 
@@ -206,6 +209,9 @@ public class SplashManager : MonoBehaviour
 			CurrentState = SplashScreenState.GotMonthlyRevenue;
 
 			UpdateMonthlyRevenue (int.Parse (TotalAmountStr), int.Parse (RewardedAmountStr), int.Parse (DonatedAmountStr));
+		} else {
+			// The state stays UserRegistered, so TapToReconnect requests the revenue again.
+			InternetChecker.State = InternetState.Off;
 		}
 	}
 

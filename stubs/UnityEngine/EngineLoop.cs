@@ -224,7 +224,7 @@ namespace UnityEngine
 			build ();
 		}
 
-		static GameObject Root (GameObject go)
+		internal static GameObject Root (GameObject go)
 		{
 			while (!ReferenceEquals (go.transform.Parent, null))
 				go = go.transform.Parent.gameObject;
@@ -275,12 +275,15 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
+	// The scene an object is in: the loaded level's, or "DontDestroyOnLoad" for one kept across loads
+	public record struct Scene (string name);
+
 	public static class SceneManager
 	{
 		// The player registers a builder a scene; it makes the scene's GameObjects and components
 		public static void Register (string name, System.Action build)
 		{
-			Scene.Builders [name] = build;
+			UnityEngine.Scene.Builders [name] = build;
 		}
 	}
 }

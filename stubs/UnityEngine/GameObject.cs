@@ -1,4 +1,4 @@
-// Stands in for Unity's engine: GameObject (components, active state, tags, finding, SendMessage).
+// Stands in for Unity's engine: GameObject (components, active state, tags, its scene, finding, SendMessage).
 using System;
 using System.Collections.Generic;
 
@@ -38,6 +38,10 @@ namespace UnityEngine
 
 		public GameObject gameObject {
 			get { return this; }
+		}
+
+		public SceneManagement.Scene scene {
+			get { return new SceneManagement.Scene (Scene.Root (this).Persistent ? "DontDestroyOnLoad" : Application.loadedLevelName); }
 		}
 
 		public bool activeInHierarchy {

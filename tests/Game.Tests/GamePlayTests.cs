@@ -328,9 +328,9 @@ namespace Game.Tests
 			// Past 2000: monkeys join, never two monkeys in a row.
 			Assert.Equal (new[] { 0, 1, 2, 3, 4, 5, 6, 8, 10, 11 }, draws (3000, 7));
 			Assert.Equal (new[] { 3, 4, 5, 6, 7, 8, 9, 10, 11, 12 }, draws (3000, 1));
-			// At exactly 500 and 2000 the last obstacle stays.
-			Assert.Equal (new[] { 5 }, draws (500, 5));
-			Assert.Equal (new[] { 9 }, draws (2000, 9));
+			// Exactly 500 and 2000 start the next pool.
+			Assert.Equal (new[] { 0, 1, 2, 3, 4, 6, 8, 10, 11 }, draws (500, 5));
+			Assert.Equal (new[] { 0, 1, 2, 3, 4, 5, 6, 8, 10, 11 }, draws (2000, 9));
 		}
 
 		[Fact]

@@ -3,6 +3,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using Xunit;
 
@@ -41,10 +42,40 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SplashRetriesFailedRegistrationAndRevenue ()
+		{
+			// The server cannot be reached while the connection check says online.
+			Load ("Splash");
+			Offline ();
+			Run (0.5f);
+			GameObject overlay = SplashManager.Instance.NoInternetUI;
+			Assert.True (overlay.activeSelf);
+			Online ();
+			Do ("call SplashManager.TapToReconnect");
+			Run (0.5f);
+			Assert.False (overlay.activeSelf);
+			Assert.Equal ("1", DBManager.UserId ());
+			Assert.Equal ("$0", SplashManager.Instance.TotalMoneyText.text);
+			// The next launch: the revenue request fails, then is asked again.
+			Load ("Splash");
+			Offline ();
+			Run (0.5f);
+			Assert.True (SplashManager.Instance.NoInternetUI.activeSelf);
+			Assert.Equal ("", SplashManager.Instance.TotalMoneyText.text);
+			Online ();
+			Do ("call SplashManager.TapToReconnect");
+			Run (0.5f);
+			Assert.Equal ("$0", SplashManager.Instance.TotalMoneyText.text);
+		}
+
+		[Fact]
 		public void HelpPagerAndGetStarted ()
 		{
 			Load ("Help");
 			HorizontalScrollSnap pager = Get<HorizontalScrollSnap> ();
+			// It opens on the first page, where its content stands.
+			Assert.Equal (0, pager.CurrentPage);
+			Assert.Equal (0f, pager.GetComponent<ScrollRect> ().content.localPosition.x);
 			Do ("click BulletPoint2");
 			Run (1.5f);
 			Assert.Equal (1, pager.CurrentPage);

@@ -44,6 +44,8 @@ namespace Game.Tests
 			DBManager.SetSlingshotPurchased ();
 			Load ("Tools");
 			ToolsScrollSnap tools = ToolsScrollSnap.Instance;
+			Assert.Equal (0, tools.CurrentPage);
+			Assert.Equal (0f, tools.GetComponent<ScrollRect> ().content.localPosition.x);
 			Assert.Equal ("Stick", tools.ToolNameLabelEng.text);
 			Assert.False (tools.SelectButton.enabled);
 			tools.TennisSelected ();
@@ -171,6 +173,10 @@ namespace Game.Tests
 			list.BackButtonAction ();
 			EngineLoop.Frame ();
 			Assert.Equal ("Menu", Scene);
+			// The phone's answer object outlives a round.
+			Load ("GamePlay");
+			Load ("Home");
+			Assert.True (GameObject.Find ("SMSUnityManager"));
 			File.Delete (contacts);
 		}
 

@@ -99,7 +99,7 @@ namespace UnityEngine.UI.Extensions
             DistributePages();
             _lerp = false;
             _currentScreen = StartingScreen;
-			_scroll_rect.horizontalNormalizedPosition = (float)(_currentScreen-1) / (float) (_screens - 1);
+			_scroll_rect.horizontalNormalizedPosition = (float)(_currentScreen) / (float) (_screens - 1);
 			ChangeBulletsInfo (_currentScreen);
             if (NextButton)
             {
@@ -365,9 +365,7 @@ namespace UnityEngine.UI.Extensions
         public void RemoveChild(int index, out GameObject ChildRemoved)
         {
             ChildRemoved = null;
-            // An index equal to childCount passes this check but matches no child, so ChildRemoved
-            // stays null.
-            if (index < 0 || index > _screensContainer.childCount) {
+            if (index < 0 || index >= _screensContainer.childCount) {
                 return;
             }
 

@@ -112,7 +112,7 @@ namespace UnityEngine.UI.Extensions
 			_currentScreen = StartingScreen;
 
 			//Snaps to selected page immediately to prevent sliding on resume
-			_scroll_rect.horizontalNormalizedPosition = (float)(_currentScreen - 1) / (float)(_screens - 1);
+			_scroll_rect.horizontalNormalizedPosition = (float)(_currentScreen) / (float)(_screens - 1);
 
 			ChangeBulletsInfo (_currentScreen);
 
@@ -321,7 +321,7 @@ namespace UnityEngine.UI.Extensions
 		public void RemoveChild(int index,out GameObject ChildRemoved){
 			ChildRemoved = null;
 
-			if (index < 0 || index > _screensContainer.childCount) {
+			if (index < 0 || index >= _screensContainer.childCount) {
 				return; 
 			}
 
@@ -744,7 +744,9 @@ namespace UnityEngine.UI.Extensions
 
 			GameObject [] msgs = GameObject.FindObjectsOfType<GameObject>();
 			foreach (var item in msgs) {
-				Destroy (item);
+				if (item.scene == gameObject.scene) {
+					Destroy (item);
+				}
 			}
 		}
 		#endregion
