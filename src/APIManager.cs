@@ -99,7 +99,7 @@ public class APIManager : MonoBehaviour
 		{
 			string ResponseString = www.text;
 			var JSON = JSONNode.Parse (ResponseString);
-			string Level = (string)JSON["level"];
+			string Level = JSON["level"];
 			DBManager.SaveDifficultyLevel(Level);
 			if(Level=="E")
 			{
@@ -166,9 +166,9 @@ public class APIManager : MonoBehaviour
 		{
 			string ResponseString = www.text;
 			var JSON = JSONNode.Parse (ResponseString);
-			string DailyAttempts = (string)JSON["daily_attempts"];
-			string ExtraAttempts = (string)JSON["earn_credit_by_inviting"];
-			string InvitesForExtraAttempts = (string)JSON["inviting_for_earn_credit"];
+			string DailyAttempts = JSON["daily_attempts"];
+			string ExtraAttempts = JSON["earn_credit_by_inviting"];
+			string InvitesForExtraAttempts = JSON["inviting_for_earn_credit"];
 			DBManager.SaveDailyAttemptsAndInvites(int.Parse(DailyAttempts),int.Parse(ExtraAttempts),int.Parse(InvitesForExtraAttempts));
 		}
 		else
@@ -203,7 +203,7 @@ public class APIManager : MonoBehaviour
 		{
 			string ResponseString = www.text;
 			var JSON = JSONNode.Parse (ResponseString);
-			string Status = (string)JSON["status"];
+			string Status = JSON["status"];
 			if(Status =="0")
 			{
 				Application.LoadLevelAdditive("UserBlock");
@@ -238,7 +238,7 @@ public class APIManager : MonoBehaviour
 		{
 			string ResponseString = www.text;
 			var JSON = JSONNode.Parse (ResponseString);
-			string ServerDateTimeString = (string)JSON["date"];
+			string ServerDateTimeString = JSON["date"];
 			DBManager.SaveServerDateTime(ServerDateTimeString);
 		}
 		else
@@ -330,10 +330,10 @@ public class APIManager : MonoBehaviour
 			string ResponseString = www.text;
 			var JSON = JSONNode.Parse (ResponseString);
 			CustomAd ad = new CustomAd();
-			ad.Id = int.Parse((string)JSON["custom_advertisement_id"]);
-			ad.Category = int.Parse((string)JSON["custom_advertisement_category"]) == 1 ? "IMAGE" : "VIDEO";
+			ad.Id = int.Parse(JSON["custom_advertisement_id"]);
+			ad.Category = int.Parse(JSON["custom_advertisement_category"]) == 1 ? "IMAGE" : "VIDEO";
 			ad.FilePathURL = AdHostURL + (string)JSON["custom_advertisement_file_path"];
-			ad.RedirectURL = (string)JSON["custom_advertisement_link"];
+			ad.RedirectURL = JSON["custom_advertisement_link"];
 			GamePlayBackground.Instance.LoadCustomDetails(ad);
 		}
 		else
@@ -369,9 +369,9 @@ public class APIManager : MonoBehaviour
 		{
 			string ResponseString = www.text;
 			var JSON = JSONNode.Parse (ResponseString);
-			string Life = (string)JSON["life"];
-			string LifeStartTimeServer= (string)JSON["life_start_time"];
-			string DifferenceTimeServer= (string)JSON["difference_time"];
+			string Life = JSON["life"];
+			string LifeStartTimeServer= JSON["life_start_time"];
+			string DifferenceTimeServer= JSON["difference_time"];
 			DBManager.UpdateRemainingAttempts (int.Parse(Life));
 			DBManager.LifeStartTime(LifeStartTimeServer);
 			DBManager.SetLastServerDate(LifeStartTimeServer);
@@ -411,7 +411,7 @@ public class APIManager : MonoBehaviour
 		{
 			string ResponseString = www.text;
 			var JSON = JSONNode.Parse (ResponseString);
-			string LifeStartTimeServer= (string)JSON["life_start_time"];
+			string LifeStartTimeServer= JSON["life_start_time"];
 			DBManager.LifeStartTime(LifeStartTimeServer);
 		} 
 		else 
@@ -446,7 +446,7 @@ public class APIManager : MonoBehaviour
 		{
 			string ResponseString = www.text;
 			var JSON = JSONNode.Parse (ResponseString);
-			string Life = (string)JSON["life"];
+			string Life = JSON["life"];
 			DBManager.UpdateRemainingAttempts (int.Parse (Life));
 		}
 		else

@@ -37,10 +37,10 @@ public class AdManager
 		foreach (JSONNode AdItem in AdItems)
 		{
 			Advert ad = new Advert();
-			ad.Index = int.Parse((string)AdItem["advertisement_order"]);
-			ad.Id = int.Parse((string)AdItem["advertisement_id"]);
-			ad.Type = (string)AdItem["advertisement_type"];
-			ad.Category = (string)AdItem["advertisement_category"];
+			ad.Index = int.Parse(AdItem["advertisement_order"]);
+			ad.Id = int.Parse(AdItem["advertisement_id"]);
+			ad.Type = AdItem["advertisement_type"];
+			ad.Category = AdItem["advertisement_category"];
 			AdvertList.Add(ad);
 		}
 	}

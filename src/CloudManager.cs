@@ -66,7 +66,7 @@ public class CloudManager : MonoBehaviour
 			NextCloudX = cameraX + Random.Range (CloudGap * 0.5f, CloudGap * 1.5f);
 		}
 		if (cameraX >= NextBalloonX) {
-			GameObject balloon = Instantiate (HotAirBalloon, new Vector3 (cameraX + 12f, Random.Range (1f, 3.5f), 0.5f), Quaternion.identity) as GameObject;
+			GameObject balloon = Instantiate (HotAirBalloon, new Vector3 (cameraX + 12f, Random.Range (1f, 3.5f), 0.5f), Quaternion.identity);
 			GeneratedHABs.Add (balloon);
 			NextBalloonX = cameraX + Random.Range (BalloonGap * 0.75f, BalloonGap * 1.25f);
 		}
@@ -77,7 +77,7 @@ public class CloudManager : MonoBehaviour
 	/// </summary>
 	private void CreateCloud (float x)
 	{
-		GameObject cloud = Instantiate (Cloud, new Vector3 (x, Random.Range (2f, 4.5f), 1f), Quaternion.identity) as GameObject;
+		GameObject cloud = Instantiate (Cloud, new Vector3 (x, Random.Range (2f, 4.5f), 1f), Quaternion.identity);
 		if (Random.Range (0, 2) == 0) {
 			SlowSpeedGeneratedClouds.Add (cloud);
 		} else {

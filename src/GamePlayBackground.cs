@@ -577,7 +577,7 @@ public class GamePlayBackground : MonoBehaviour {
 		GameObject SingleMountainTrees;
 		if (Size == 3) {
 			Vector3 RandomPositionVector = new Vector3 (CurrentMountainTreesObjX, -1.24F, CurrentMountainTreesObjZ);
-			SingleMountainTrees = (GameObject)Instantiate (MountainTreesXXL, RandomPositionVector, Quaternion.identity);
+			SingleMountainTrees = Instantiate (MountainTreesXXL, RandomPositionVector, Quaternion.identity);
 			// The cursor moves by the piece's width, while the spawn distance is 3 shorter, so the
 			// next piece is made before the gap comes into view. For example, XXL moves 16 and the
 			// next is due after 13.
@@ -586,19 +586,19 @@ public class GamePlayBackground : MonoBehaviour {
 		}
 		else if (Size == 2) {
 			Vector3 RandomPositionVector = new Vector3 (CurrentMountainTreesObjX, -1.74F, CurrentMountainTreesObjZ);			
-			SingleMountainTrees = (GameObject)Instantiate (MountainTreesXL, RandomPositionVector, Quaternion.identity);
+			SingleMountainTrees = Instantiate (MountainTreesXL, RandomPositionVector, Quaternion.identity);
 			CurrentMountainTreesObjX += 18F;
 			DistanceRequiredForNextMoutain = 15F;
 		}
 		else if (Size == 1) {
 			Vector3 RandomPositionVector = new Vector3 (CurrentMountainTreesObjX, -2F, CurrentMountainTreesObjZ);
-			SingleMountainTrees = (GameObject)Instantiate (MountainTreesL, RandomPositionVector, Quaternion.identity);
+			SingleMountainTrees = Instantiate (MountainTreesL, RandomPositionVector, Quaternion.identity);
 			CurrentMountainTreesObjX += 10F;
 			DistanceRequiredForNextMoutain = 7F;
 		}
 		else {
 			Vector3 RandomPositionVector = new Vector3 (CurrentMountainTreesObjX, -2.386F, CurrentMountainTreesObjZ);
-			SingleMountainTrees = (GameObject)Instantiate (MountainTreesM, RandomPositionVector, Quaternion.identity);
+			SingleMountainTrees = Instantiate (MountainTreesM, RandomPositionVector, Quaternion.identity);
 			CurrentMountainTreesObjX+=10F;
 			DistanceRequiredForNextMoutain = 7F;
 		}
@@ -610,7 +610,7 @@ public class GamePlayBackground : MonoBehaviour {
 	{
 		Vector3 RandomPositionVector = new Vector3 (CurrentMountainTreesObjX, -2.53F, CurrentMountainTreesObjZ);
 		
-		GameObject BuildingTreesObject = (GameObject)Instantiate (BuildingTrees,RandomPositionVector , Quaternion.identity);
+		GameObject BuildingTreesObject = Instantiate (BuildingTrees,RandomPositionVector , Quaternion.identity);
 		CurrentMountainTreesObjX += 10F;
 		DistanceRequiredForNextMoutain = 7F;
 		BuildingTreesObject.transform.parent = MoutainLayer.transform;
@@ -624,7 +624,7 @@ public class GamePlayBackground : MonoBehaviour {
 		// forward by 3 and overlaps the piece before it.
 		CurrentMountainTreesObjX -=5F;
 		Vector3 RandomPositionVector = new Vector3 (CurrentMountainTreesObjX, -2.15F, 0.5F);
-		GameObject WindMillObject = (GameObject)Instantiate (WindMill, RandomPositionVector, Quaternion.identity);
+		GameObject WindMillObject = Instantiate (WindMill, RandomPositionVector, Quaternion.identity);
 		CurrentMountainTreesObjX += 8F;
 		WindMillObject.transform.parent = MoutainLayer.transform;
 		
@@ -640,10 +640,10 @@ public class GamePlayBackground : MonoBehaviour {
 		Vector3 RandomPositionVector = new Vector3 (CurrentMountainTreesObjX, -3.729F, 0F);
 		GameObject PitObject;
 		if (RandomIndex == 1) {
-			PitObject = (GameObject)Instantiate (GroundWithPit, RandomPositionVector, Quaternion.identity);
+			PitObject = Instantiate (GroundWithPit, RandomPositionVector, Quaternion.identity);
 		}
 		else {
-			PitObject = (GameObject)Instantiate (GroundWithWaterPit, RandomPositionVector, Quaternion.identity);
+			PitObject = Instantiate (GroundWithWaterPit, RandomPositionVector, Quaternion.identity);
 		}
 		// A pit takes one floor tile width (8.08) in the mountain layer, and the next item is due
 		// after the same distance.
@@ -724,10 +724,10 @@ public class GamePlayBackground : MonoBehaviour {
 		Vector3 RandomPositionVector = new Vector3 (CurrentFloorObjectX, CurrentFloorObjectY, CurrentFloorObjectZ);
 		GameObject GroundFloorObject;
 		if (Shining) {
-			GroundFloorObject = (GameObject)Instantiate (GroundWithShiningGrass, RandomPositionVector, Quaternion.identity);
+			GroundFloorObject = Instantiate (GroundWithShiningGrass, RandomPositionVector, Quaternion.identity);
 		}
 		else {
-			GroundFloorObject = (GameObject)Instantiate (GroundWithGrass, RandomPositionVector, Quaternion.identity);
+			GroundFloorObject = Instantiate (GroundWithGrass, RandomPositionVector, Quaternion.identity);
 		}
 		
 		GroundFloorObject.transform.parent = Floor.transform;

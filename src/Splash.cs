@@ -202,7 +202,7 @@ public class Splash : MonoBehaviour
 		if (www.error == null) {
 			string ResponseString = www.text;
 			JSONNode JSON = JSONNode.Parse (ResponseString);
-			string UserId = (string)JSON ["user_id"];
+			string UserId = JSON ["user_id"];
 			DBManager.SaveUserId (UserId);
 
 			CurrentState = SplashState.UserRegistered;
@@ -228,9 +228,9 @@ public class Splash : MonoBehaviour
 			string ResponseString = www.text;
 			JSONNode JSON = JSONNode.Parse (ResponseString);
 
-			string RewardedAmountStr = (string)JSON ["rewarded"];
-			string DonatedAmountStr = (string)JSON ["donated"];
-			string TotalAmountStr = (string)JSON ["total"];
+			string RewardedAmountStr = JSON ["rewarded"];
+			string DonatedAmountStr = JSON ["donated"];
+			string TotalAmountStr = JSON ["total"];
 
 			DBManager.SaveRevenueDetails (TotalAmountStr, RewardedAmountStr, DonatedAmountStr);
 
@@ -288,7 +288,7 @@ public class Splash : MonoBehaviour
 	{
 		float xPosition = 0;
 		
-		GameObject newCharGameObject = (GameObject)Instantiate (CharGameObject, new Vector3 (xPosition, 0f, 0f), Quaternion.identity);
+		GameObject newCharGameObject = Instantiate (CharGameObject, new Vector3 (xPosition, 0f, 0f), Quaternion.identity);
 		newCharGameObject.transform.localScale = Vector3.one;
 		// Assigning transform.parent keeps the world position given to Instantiate, so offsets are
 		// laid out first and the parent is moved afterwards.
@@ -312,7 +312,7 @@ public class Splash : MonoBehaviour
 					xPosition -= 0.15f;
 				}
 
-				GameObject commainstGameObject = (GameObject)Instantiate (CharGameObject, new Vector3 (xPosition, -0.3f, 0f), Quaternion.identity);
+				GameObject commainstGameObject = Instantiate (CharGameObject, new Vector3 (xPosition, -0.3f, 0f), Quaternion.identity);
 				commainstGameObject.transform.localScale = Vector3.one;
 				commainstGameObject.transform.parent = TotalAmountGo.transform;
 				commainstGameObject.GetComponent<SpriteRenderer> ().sprite = YellowCommaSign;
@@ -332,7 +332,7 @@ public class Splash : MonoBehaviour
 				}
 			}
 			
-			GameObject charGameObject = (GameObject)Instantiate (CharGameObject, new Vector3 (xPosition, 0f, 0f), Quaternion.identity);
+			GameObject charGameObject = Instantiate (CharGameObject, new Vector3 (xPosition, 0f, 0f), Quaternion.identity);
 			charGameObject.transform.localScale = Vector3.one;
 			charGameObject.transform.parent = TotalAmountGo.transform;
 			charGameObject.GetComponent<SpriteRenderer> ().sprite = YellowNumbers [digits [i]];
@@ -368,7 +368,7 @@ public class Splash : MonoBehaviour
 	{
 		float xPosition = 0;
 		
-		GameObject dollarGameObject = (GameObject)Instantiate (CharGameObject, new Vector3 (xPosition, 0f, 0f), Quaternion.identity);
+		GameObject dollarGameObject = Instantiate (CharGameObject, new Vector3 (xPosition, 0f, 0f), Quaternion.identity);
 		dollarGameObject.transform.localScale = Vector3.one;
 		dollarGameObject.transform.parent = RewardedAmountGo.transform;
 		dollarGameObject.GetComponent<SpriteRenderer> ().sprite = YellowDollarSym;
@@ -385,7 +385,7 @@ public class Splash : MonoBehaviour
 					xPosition -= 0.15f;
 				}
 				
-				GameObject commainstGameObject = (GameObject)Instantiate (CharGameObject, new Vector3 (xPosition, -0.3f, 0f), Quaternion.identity);
+				GameObject commainstGameObject = Instantiate (CharGameObject, new Vector3 (xPosition, -0.3f, 0f), Quaternion.identity);
 				commainstGameObject.transform.localScale = Vector3.one;
 				commainstGameObject.transform.parent = RewardedAmountGo.transform;
 				commainstGameObject.GetComponent<SpriteRenderer> ().sprite = YellowCommaSign;
@@ -404,7 +404,7 @@ public class Splash : MonoBehaviour
 				}
 			}
 			
-			GameObject charGameObject = (GameObject)Instantiate (CharGameObject, new Vector3 (xPosition, 0f, 0f), Quaternion.identity);
+			GameObject charGameObject = Instantiate (CharGameObject, new Vector3 (xPosition, 0f, 0f), Quaternion.identity);
 			charGameObject.transform.localScale = Vector3.one;
 			charGameObject.transform.parent = RewardedAmountGo.transform;
 			charGameObject.GetComponent<SpriteRenderer> ().sprite = YellowNumbers [digits [i]];
@@ -438,7 +438,7 @@ public class Splash : MonoBehaviour
 	{
 		float xPosition = 0;
 
-		GameObject dollarGameObject = (GameObject)Instantiate (CharGameObject, new Vector3 (xPosition, 0f, 0f), Quaternion.identity);
+		GameObject dollarGameObject = Instantiate (CharGameObject, new Vector3 (xPosition, 0f, 0f), Quaternion.identity);
 		dollarGameObject.transform.localScale = Vector3.one;
 		dollarGameObject.transform.parent = DonatedAmountGo.transform;
 		dollarGameObject.GetComponent<SpriteRenderer> ().sprite = YellowDollarSym;
@@ -456,7 +456,7 @@ public class Splash : MonoBehaviour
 					xPosition -= 0.15f;
 				}
 				
-				GameObject commainstGameObject = (GameObject)Instantiate (CharGameObject, new Vector3 (xPosition, -0.3f, 0f), Quaternion.identity);
+				GameObject commainstGameObject = Instantiate (CharGameObject, new Vector3 (xPosition, -0.3f, 0f), Quaternion.identity);
 				commainstGameObject.transform.localScale = Vector3.one;
 				commainstGameObject.transform.parent = DonatedAmountGo.transform;
 				commainstGameObject.GetComponent<SpriteRenderer> ().sprite = YellowCommaSign;
@@ -476,7 +476,7 @@ public class Splash : MonoBehaviour
 				}
 			}
 			
-			GameObject charGameObject = (GameObject)Instantiate (CharGameObject, new Vector3 (xPosition, 0f, 0f), Quaternion.identity);
+			GameObject charGameObject = Instantiate (CharGameObject, new Vector3 (xPosition, 0f, 0f), Quaternion.identity);
 			charGameObject.transform.localScale = Vector3.one;
 			charGameObject.transform.parent = DonatedAmountGo.transform;
 			charGameObject.GetComponent<SpriteRenderer> ().sprite = YellowNumbers [digits [i]];

@@ -87,34 +87,34 @@ public class SplashManager : MonoBehaviour
 		// Each prefab instance replaces the reference set in the inspector. The logo stays at the
 		// scene root; the others are parented with worldPositionStays false, which keeps the
 		// prefab's local layout.
-		SoSimpleLogo = Instantiate (LanguageManager.Instance.GetPrefab ("So Simple")) as GameObject;
-		ItsImage = Instantiate (LanguageManager.Instance.GetPrefab ("Its")) as GameObject;
+		SoSimpleLogo = Instantiate (LanguageManager.Instance.GetPrefab ("So Simple"));
+		ItsImage = Instantiate (LanguageManager.Instance.GetPrefab ("Its"));
 		ItsImage.transform.SetParent (MainCanvas.transform, false);
-		TagLine = Instantiate (LanguageManager.Instance.GetPrefab ("The profit sharing app")) as GameObject;
+		TagLine = Instantiate (LanguageManager.Instance.GetPrefab ("The profit sharing app"));
 		TagLine.transform.SetParent (MainCanvas.transform, false);
 		
-		TotalMoneyImage = Instantiate (LanguageManager.Instance.GetPrefab ("MoneyGiven")) as GameObject;
+		TotalMoneyImage = Instantiate (LanguageManager.Instance.GetPrefab ("MoneyGiven"));
 		TotalMoneyImage.transform.SetParent (RevenueDetailsView.transform, false);
-		RewardedMoneyImage = Instantiate (LanguageManager.Instance.GetPrefab ("Rewarded")) as GameObject;
+		RewardedMoneyImage = Instantiate (LanguageManager.Instance.GetPrefab ("Rewarded"));
 		RewardedMoneyImage.transform.SetParent (RevenueDetailsView.transform, false);
-		DonatedMoneyImage = Instantiate (LanguageManager.Instance.GetPrefab ("Donated")) as GameObject;
+		DonatedMoneyImage = Instantiate (LanguageManager.Instance.GetPrefab ("Donated"));
 		DonatedMoneyImage.transform.SetParent (RevenueDetailsView.transform, false);
-		LoadingLable = Instantiate (LanguageManager.Instance.GetPrefab ("LoadingLable")) as GameObject;
+		LoadingLable = Instantiate (LanguageManager.Instance.GetPrefab ("LoadingLable"));
 		LoadingLable.transform.SetParent (LoadingGUI.transform, false);
 	}
 
 	// Localize the Image on No Internet Connection
 	public void LocalizeImageNoInternet ()
 	{
-		NoInternetLable = Instantiate (LanguageManager.Instance.GetPrefab ("NoInternet")) as GameObject;
+		NoInternetLable = Instantiate (LanguageManager.Instance.GetPrefab ("NoInternet"));
 		NoInternetLable.transform.SetParent (NoInternetUI.transform, false);
-		PleaseConnect = Instantiate (LanguageManager.Instance.GetPrefab ("PleaseConnect")) as GameObject;
+		PleaseConnect = Instantiate (LanguageManager.Instance.GetPrefab ("PleaseConnect"));
 		PleaseConnect.transform.SetParent (NoInternetUI.transform, false);
-		TapToConnectLabel = Instantiate (LanguageManager.Instance.GetPrefab ("TapToConnect")) as GameObject;
+		TapToConnectLabel = Instantiate (LanguageManager.Instance.GetPrefab ("TapToConnect"));
 		TapToConnectLabel.transform.SetParent (NoInternetUI.transform, false);
-		ConnectingLabel = Instantiate (LanguageManager.Instance.GetPrefab ("Connecting")) as GameObject;
+		ConnectingLabel = Instantiate (LanguageManager.Instance.GetPrefab ("Connecting"));
 		ConnectingLabel.transform.SetParent (NoInternetUI.transform, false);
-		ConnectedLabel = Instantiate (LanguageManager.Instance.GetPrefab ("Connected")) as GameObject;
+		ConnectedLabel = Instantiate (LanguageManager.Instance.GetPrefab ("Connected"));
 		ConnectedLabel.transform.SetParent (NoInternetUI.transform, false);
 
 	}
@@ -173,7 +173,7 @@ public class SplashManager : MonoBehaviour
 		if (www.error == null) {
 			string ResponseString = www.text;
 			JSONNode JSON = JSONNode.Parse (ResponseString);
-			string UserId = (string)JSON ["user_id"];
+			string UserId = JSON ["user_id"];
 			DBManager.SaveUserId (UserId);
 
 			CurrentState = SplashScreenState.UserRegistered;
@@ -198,9 +198,9 @@ public class SplashManager : MonoBehaviour
 			string ResponseString = www.text;
 			JSONNode JSON = JSONNode.Parse (ResponseString);
 
-			string RewardedAmountStr = (string)JSON ["rewarded"];
-			string DonatedAmountStr = (string)JSON ["donated"];
-			string TotalAmountStr = (string)JSON ["total"];
+			string RewardedAmountStr = JSON ["rewarded"];
+			string DonatedAmountStr = JSON ["donated"];
+			string TotalAmountStr = JSON ["total"];
 
 			// The strings are saved before parsing, so they stay stored even when int.Parse then
 			// throws on non-integer or overflowing text and the display is not updated.

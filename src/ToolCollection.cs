@@ -29,9 +29,9 @@ public static class ToolCollection
 		var JSON = JSONNode.Parse (json);
 		foreach (JSONNode item in JSON.AsArray) {
 			Tool tool = new Tool ();
-			tool.Name = (string)item["tool_name"];
-			tool.Yards = float.Parse ((string)item["tool_yards"], CultureInfo.InvariantCulture);
-			tool.Invites = float.Parse ((string)item["tool_invites"], CultureInfo.InvariantCulture);
+			tool.Name = item["tool_name"];
+			tool.Yards = float.Parse (item["tool_yards"], CultureInfo.InvariantCulture);
+			tool.Invites = float.Parse (item["tool_invites"], CultureInfo.InvariantCulture);
 			tools.Add (tool);
 		}
 		List = tools;

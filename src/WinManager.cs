@@ -35,7 +35,7 @@ public class WinManager : MonoBehaviour {
 
     public void LocalizeImage()
     {
-        PleaseWaitLable = Instantiate (SmartLocalization.LanguageManager.Instance.GetPrefab ("PleaseWaitLable")) as GameObject;
+        PleaseWaitLable = Instantiate (SmartLocalization.LanguageManager.Instance.GetPrefab ("PleaseWaitLable"));
         PleaseWaitLable.transform.SetParent (PleaseWaitGUI.transform, false);
 
         
@@ -43,14 +43,14 @@ public class WinManager : MonoBehaviour {
     }
     public void LocalizeImageKeepOrDonateSuccess()
     {
-        TransferSuccess = Instantiate (SmartLocalization.LanguageManager.Instance.GetPrefab ("TransferSuccessful")) as GameObject;
+        TransferSuccess = Instantiate (SmartLocalization.LanguageManager.Instance.GetPrefab ("TransferSuccessful"));
         TransferSuccess.transform.SetParent (KeepDonateSuccessGUI.transform, false);
 
-        DonateSuccess = Instantiate (SmartLocalization.LanguageManager.Instance.GetPrefab ("DonateSuccessful")) as GameObject;
+        DonateSuccess = Instantiate (SmartLocalization.LanguageManager.Instance.GetPrefab ("DonateSuccessful"));
         DonateSuccess.transform.SetParent (KeepDonateSuccessGUI.transform, false);
 
 
-        ShareLable = Instantiate (SmartLocalization.LanguageManager.Instance.GetPrefab ("ShareLable")) as GameObject;
+        ShareLable = Instantiate (SmartLocalization.LanguageManager.Instance.GetPrefab ("ShareLable"));
         ShareLable.transform.SetParent (KeepDonateSuccessGUI.transform, false);
 
        

@@ -140,11 +140,11 @@ namespace UnityEngine.UI.Extensions
 				_screensContainer.localPosition = Vector3.Lerp (_screensContainer.localPosition, _lerp_target, transitionSpeed * Time.deltaTime);
 
 				//Finish our transition if we are close enough
-				if(Vector3.Distance(_screensContainer.localPosition, (Vector3)_lerp_target) < 0.002f) {
+				if(Vector3.Distance(_screensContainer.localPosition, _lerp_target) < 0.002f) {
 					_lerp = false;
 				}
 				//Change current page befor half distance
-				if (Vector3.Distance (_screensContainer.localPosition,(Vector3) _lerp_target) < 10) {
+				if (Vector3.Distance (_screensContainer.localPosition,_lerp_target) < 10) {
 					ChangeBulletsInfo (CurrentScreen ());
 					SelectObject(_currentScreen);
 				}
