@@ -64,7 +64,7 @@ public class BallScript : MonoBehaviour
 	{
 		if(col.gameObject.tag=="MoneyTree")
 		{
-			GameObject Hit = Instantiate(MoneyTreeHitPrefab,col.gameObject.transform.position,Quaternion.identity);
+			Instantiate(MoneyTreeHitPrefab,col.gameObject.transform.position,Quaternion.identity);
 			col.gameObject.SetActive(false);
 			GameStateManager.GameState = GameState.Won;
 		}
@@ -73,32 +73,32 @@ public class BallScript : MonoBehaviour
 		{
 			if(col.gameObject.tag=="Beehive")
 			{
-				GameObject Hit = Instantiate(BeehiveHitPrefab,col.gameObject.transform.position,Quaternion.identity);
+				Instantiate(BeehiveHitPrefab,col.gameObject.transform.position,Quaternion.identity);
 				col.gameObject.SetActive(false);
 			}
 			if(col.gameObject.tag == "Cactus1")
 			{
-				GameObject Hit = Instantiate(Cactus1HitPrefab,col.gameObject.transform.position,Quaternion.identity);
+				Instantiate(Cactus1HitPrefab,col.gameObject.transform.position,Quaternion.identity);
 				col.gameObject.SetActive(false);
 			}
 			if(col.gameObject.tag == "Cactus2")
 			{
-				GameObject Hit = Instantiate(Cactus2HitPrefab,col.gameObject.transform.position,Quaternion.identity);
+				Instantiate(Cactus2HitPrefab,col.gameObject.transform.position,Quaternion.identity);
 				col.gameObject.SetActive(false);
 			}
 			if(col.gameObject.tag == "Cactus3")
 			{
-				GameObject Hit = Instantiate(Cactus3HitPrefab,col.gameObject.transform.position,Quaternion.identity);
+				Instantiate(Cactus3HitPrefab,col.gameObject.transform.position,Quaternion.identity);
 				col.gameObject.SetActive(false);
 			}
 			if(col.gameObject.tag == "Snail")
 			{
-				GameObject Hit = Instantiate(SnailHitPrefab,col.gameObject.transform.position,Quaternion.identity);
+				Instantiate(SnailHitPrefab,col.gameObject.transform.position,Quaternion.identity);
 				col.gameObject.SetActive(false);
 			}
 			if(col.gameObject.tag=="MonkeySwing")
 			{
-				GameObject Hit = Instantiate(MonkeyHitPrefab,col.gameObject.transform.position,Quaternion.identity);
+				Instantiate(MonkeyHitPrefab,col.gameObject.transform.position,Quaternion.identity);
 				col.gameObject.SetActive(false);
 			}
 			if(col.gameObject.tag == "WaterPitDeathCollider")
@@ -108,7 +108,7 @@ public class BallScript : MonoBehaviour
 				{
 					if(child.tag == "WaterPit")
 					{
-						GameObject Hit = Instantiate(WaterPitHitPrefab,child.position,Quaternion.identity);
+						Instantiate(WaterPitHitPrefab,child.position,Quaternion.identity);
 						child.gameObject.SetActive(false);
 					}
 				}

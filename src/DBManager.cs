@@ -235,20 +235,17 @@ public static class DBManager
 
 	public static int DailyAttempts()
 	{
-		int totalDailyAttempts = PlayerPrefs.GetInt ("DailyAttempts");
-		return totalDailyAttempts;
+		return PlayerPrefs.GetInt ("DailyAttempts");
 	}
 
 	public static int DailyExtraAttempts()
 	{
-		int totalDailyExtraAttempts=PlayerPrefs.GetInt("DailyExtraAttempts");
-		return totalDailyExtraAttempts;
+		return PlayerPrefs.GetInt ("DailyExtraAttempts");
 	}
 
 	public static int InvitesForExtraAttempts()
 	{
-		int totalInvitesForExtraAttempts = PlayerPrefs.GetInt ("InvitesForExtraAttempts");
-		return totalInvitesForExtraAttempts;
+		return PlayerPrefs.GetInt ("InvitesForExtraAttempts");
 	}
 		
 	public static void UpdateRemainingAttempts(int RemainingAttempts)

@@ -159,12 +159,12 @@ public class EmailManager : MonoBehaviour {
 
 		// Whitespace-only input counts as empty and is rejected before validation.
 		if (emailId.Trim().Length == 0) {
-			MobileNativeMessage Msg = new MobileNativeMessage( LocalizeText ("SoSimple"), LocalizeText ("EnterEmailId"));
+			new MobileNativeMessage( LocalizeText ("SoSimple"), LocalizeText ("EnterEmailId"));
 			return;
 		}
 
 		if (!IsValidEmail(emailId)) {
-			MobileNativeMessage Msg = new MobileNativeMessage( LocalizeText ("SoSimple"), LocalizeText ("EnterValidEmail"));
+			new MobileNativeMessage( LocalizeText ("SoSimple"), LocalizeText ("EnterValidEmail"));
 			return;
 		}
 
@@ -203,7 +203,7 @@ public class EmailManager : MonoBehaviour {
 			string ResponseMessage = JSON["responseMessage"];
 
 			if(ResponseCode == "400") {
-				MobileNativeMessage PopUp = new MobileNativeMessage(LocalizeText("SoSimple"), LocalizeText ("Email400"));
+				new MobileNativeMessage(LocalizeText("SoSimple"), LocalizeText ("Email400"));
 			} else if (ResponseCode == "200") {
 				// The email is stored locally only on code 200, and the next screen loads only
 				// after the player closes that popup.
@@ -212,14 +212,14 @@ public class EmailManager : MonoBehaviour {
 				PopUp.OnComplete += LoadNextScreen;
 
 			} else if (ResponseCode == "405") {
-				MobileNativeMessage PopUp = new MobileNativeMessage(LocalizeText("SoSimple"), LocalizeText ("Email405"));
+				new MobileNativeMessage(LocalizeText("SoSimple"), LocalizeText ("Email405"));
 			}
 			else {
 				// Codes other than 200, 400 and 405 show the same message as 400.
-				MobileNativeMessage PopUp = new MobileNativeMessage(LocalizeText("SoSimple"), LocalizeText ("Email400"));
+				new MobileNativeMessage(LocalizeText("SoSimple"), LocalizeText ("Email400"));
 			}
 		} else {
-			MobileNativeMessage PopUp = new MobileNativeMessage(LocalizeText("SoSimple"), LocalizeText ("EmailError"));
+			new MobileNativeMessage(LocalizeText("SoSimple"), LocalizeText ("EmailError"));
 		}
 	}
 
@@ -247,7 +247,7 @@ public class EmailManager : MonoBehaviour {
 		} else if (PlayerPrefs.GetString("FromWinScreen").Length > 0) {
 			// KeepClicked is never changed in this class, so this always sends true.
 			APIManager.Instance.KeepOrDonateDollar (KeepClicked);
-			MobileNativeMessage PopUp = new MobileNativeMessage(LocalizeText("SoSimple"), LocalizeText ("DollerSubmit"));
+			new MobileNativeMessage(LocalizeText("SoSimple"), LocalizeText ("DollerSubmit"));
 			LoadHomeLevel();
 		} else {
 			LoadMenuLevel ();

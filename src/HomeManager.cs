@@ -139,7 +139,7 @@ public class HomeManager : MonoBehaviour {
 			Application.LoadLevelAsync ("GamePlay");
 		} else if (!AttemptTimer.IsAttemptOverPopupDisplayed)
 		{
-				var androidMessage = new MobileNativeMessage(LocalizeText ("SoSimple"), LocalizeText ("OutOfPlay"));//End of your plan, please upgrade subscription
+				new MobileNativeMessage(LocalizeText ("SoSimple"), LocalizeText ("OutOfPlay"));//End of your plan, please upgrade subscription
 				AttemptTimer.IsAttemptOverPopupDisplayed = true;
 				DBManager.SaveUserCanWinMoneyOrNot(false);
 		} else {

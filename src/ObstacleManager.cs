@@ -85,7 +85,6 @@ public class ObstacleManager : MonoBehaviour
 			SpawnObject = SpawnObjects [objectNum];
 
 			float YIndex = YIndexOfObstacle (objectNum);		
-			bool pitObject = false;
 
 			foreach (GameObject pit in GamePlayBackground.Instance.PitObjectsForObstacles) 
 			{
@@ -94,13 +93,12 @@ public class ObstacleManager : MonoBehaviour
 				float cameraDistance = GamePlayCamera.Instance.MainCamera.transform.position.x + 12;
 				if (cameraDistance > pit.transform.position.x - 5 && cameraDistance < pit.transform.position.x + 6) 
 				{
-					pitObject = true;
 					Invoke ("CreateObstacle", Random.Range (timeMin, timeMax));
 					return;
 				}
 			}
 				
-			GameObject instance = Instantiate(SpawnObject, new Vector3(GamePlayCamera.Instance.MainCamera.transform.position.x + 12, YIndex, 0.1f), Quaternion.identity);
+			Instantiate(SpawnObject, new Vector3(GamePlayCamera.Instance.MainCamera.transform.position.x + 12, YIndex, 0.1f), Quaternion.identity);
 			// After the two largest combos the next gap is widened; the SetObstacleGenerationTime
 			// call after Invoke resets it, so the wider gap lasts for one interval only. Example
 			// on Easy: 1.8 to 2 s instead of 1.3 to 1.6 s.
@@ -125,7 +123,7 @@ public class ObstacleManager : MonoBehaviour
 		}
 		else if (DistanceManager.Instance.Yards > 9880 && MoneyTreeAppeared == false) 
 		{
-			GameObject instance = Instantiate(MoneyTree, new Vector3(GamePlayCamera.Instance.MainCamera.transform.position.x + 12, 1.17f, 0.1f), Quaternion.identity);
+			Instantiate(MoneyTree, new Vector3(GamePlayCamera.Instance.MainCamera.transform.position.x + 12, 1.17f, 0.1f), Quaternion.identity);
 			MoneyTreeAppeared = true;
 		}
 			

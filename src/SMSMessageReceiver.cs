@@ -16,10 +16,10 @@ public class SMSMessageReceiver : MonoBehaviour
 	{
 		if (status == "0") {
 		} else if (status == "1") {
-			MobileNativeMessage msg = new MobileNativeMessage("NorvaRio", LocalizeText("InviteFail"));
+			new MobileNativeMessage("NorvaRio", LocalizeText("InviteFail"));
 		} else if (status == "2") 
 		{
-			MobileNativeMessage msg = new MobileNativeMessage("NorvaRio", LocalizeText("InviteSuccess"));
+			new MobileNativeMessage("NorvaRio", LocalizeText("InviteSuccess"));
 			if (InviteManager.Item == InviteItem.Baseball) 
 			{
 				DBManager.SetBaseballPurchased ();

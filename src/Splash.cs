@@ -169,7 +169,7 @@ public class Splash : MonoBehaviour
 			DBManager.SaveUserCanWinMoneyOrNot (true);
 			Application.LoadLevelAsync ("GamePlay");
 		} else if (!AttemptTimer.IsAttemptOverPopupDisplayed) {
-			MobileNativeMessage message = new MobileNativeMessage ("So Simple", "You are out of plays today. Invite friends to earn more credit or you can continue to play just for fun.");
+			new MobileNativeMessage ("So Simple", "You are out of plays today. Invite friends to earn more credit or you can continue to play just for fun.");
 
 			AttemptTimer.IsAttemptOverPopupDisplayed = true;
 			DBManager.SaveUserCanWinMoneyOrNot (false);

@@ -300,7 +300,7 @@ public class SplashManager : MonoBehaviour
 			Application.LoadLevelAsync ("GamePlay");
 		} else if (!AttemptTimer.IsAttemptOverPopupDisplayed) {
 
-			MobileNativeMessage message = new MobileNativeMessage (LocalizeText ("SoSimple"), LocalizeText ("OutOfPlay"));
+			new MobileNativeMessage (LocalizeText ("SoSimple"), LocalizeText ("OutOfPlay"));
 
 			AttemptTimer.IsAttemptOverPopupDisplayed = true;
 			DBManager.SaveUserCanWinMoneyOrNot (false);
