@@ -403,45 +403,45 @@ public class GamePlayBackground : MonoBehaviour {
 		
 		// Each tool prefab has its own anchor. Tools that are not matched by name fall back to the
 		// stick ball at the default position.
-		Vector3 RandomPositionVector = new Vector3 (-5.42f, 0.0F, 0.1F);
+		Vector3 Position = new Vector3 (-5.42f, 0.0F, 0.1F);
 		
 		// Baseball Bat tool
 		if (DBManager.CurrentTool() == "Baseball Bat") {
-			ToolNormal = (GameObject)Instantiate(Resources.Load("BaseballBatBounce"), RandomPositionVector, Quaternion.identity);
-			ToolHit = (GameObject)Instantiate(Resources.Load("BaseballBatHit"), RandomPositionVector, Quaternion.identity);
+			ToolNormal = (GameObject)Instantiate(Resources.Load("BaseballBatBounce"), Position, Quaternion.identity);
+			ToolHit = (GameObject)Instantiate(Resources.Load("BaseballBatHit"), Position, Quaternion.identity);
 		}
 		
 		// Tennis Racket tool
 		else if (DBManager.CurrentTool() == "Tennis Racket") {
-			ToolNormal = (GameObject)Instantiate(Resources.Load("TennisRacketBounce"), RandomPositionVector, Quaternion.identity);
-			ToolHit = (GameObject)Instantiate(Resources.Load("TennisRacketHit"), RandomPositionVector, Quaternion.identity);
+			ToolNormal = (GameObject)Instantiate(Resources.Load("TennisRacketBounce"), Position, Quaternion.identity);
+			ToolHit = (GameObject)Instantiate(Resources.Load("TennisRacketHit"), Position, Quaternion.identity);
 		}
 		
 		// Slingshot tool
 		else if (DBManager.CurrentTool() == "Slingshot") {
-			RandomPositionVector = new Vector3 (-5.42f, 0.5F, 0.1F);
-			ToolNormal = (GameObject)Instantiate(Resources.Load("SlingshotNormal"), RandomPositionVector, Quaternion.identity);
-			ToolHit = (GameObject)Instantiate(Resources.Load("SlingshotFire"), RandomPositionVector, Quaternion.identity);
+			Position = new Vector3 (-5.42f, 0.5F, 0.1F);
+			ToolNormal = (GameObject)Instantiate(Resources.Load("SlingshotNormal"), Position, Quaternion.identity);
+			ToolHit = (GameObject)Instantiate(Resources.Load("SlingshotFire"), Position, Quaternion.identity);
 		}
 		
 		// Gold club tool
 		else if (DBManager.CurrentTool() == "Golf Club") {
 			
-			RandomPositionVector = new Vector3 (-5.42f, -0.89F, 0.1F);
-			ToolNormal = (GameObject)Instantiate(Resources.Load("GolfClubBounce"), RandomPositionVector, Quaternion.identity);
-			ToolHit = (GameObject)Instantiate(Resources.Load("GolfClubHit"), RandomPositionVector, Quaternion.identity);
+			Position = new Vector3 (-5.42f, -0.89F, 0.1F);
+			ToolNormal = (GameObject)Instantiate(Resources.Load("GolfClubBounce"), Position, Quaternion.identity);
+			ToolHit = (GameObject)Instantiate(Resources.Load("GolfClubHit"), Position, Quaternion.identity);
 		}
 		
 		// Cannon tool
 		else if (DBManager.CurrentTool() == "Cannon") {
 			
-			RandomPositionVector = new Vector3 (-2.61f, -1.18F, 0.1F);
-			ToolNormal = (GameObject)Instantiate(Resources.Load("CannonNormal"), RandomPositionVector, Quaternion.identity);
-			ToolHit = (GameObject)Instantiate(Resources.Load("CannonFire"), RandomPositionVector, Quaternion.identity);
+			Position = new Vector3 (-2.61f, -1.18F, 0.1F);
+			ToolNormal = (GameObject)Instantiate(Resources.Load("CannonNormal"), Position, Quaternion.identity);
+			ToolHit = (GameObject)Instantiate(Resources.Load("CannonFire"), Position, Quaternion.identity);
 		}
 		else {
-			ToolNormal = (GameObject)Instantiate(Resources.Load("StickBallBounce"), RandomPositionVector, Quaternion.identity);
-			ToolHit = (GameObject)Instantiate(Resources.Load("StickBallHit"), RandomPositionVector, Quaternion.identity);
+			ToolNormal = (GameObject)Instantiate(Resources.Load("StickBallBounce"), Position, Quaternion.identity);
+			ToolHit = (GameObject)Instantiate(Resources.Load("StickBallHit"), Position, Quaternion.identity);
 		}
 		
 		ToolNormal.transform.parent = ToolSuperView.transform;
@@ -576,8 +576,8 @@ public class GamePlayBackground : MonoBehaviour {
 		
 		GameObject SingleMountainTrees;
 		if (Size == 3) {
-			Vector3 RandomPositionVector = new Vector3 (CurrentMountainTreesObjX, -1.24F, CurrentMountainTreesObjZ);
-			SingleMountainTrees = Instantiate (MountainTreesXXL, RandomPositionVector, Quaternion.identity);
+			Vector3 Position = new Vector3 (CurrentMountainTreesObjX, -1.24F, CurrentMountainTreesObjZ);
+			SingleMountainTrees = Instantiate (MountainTreesXXL, Position, Quaternion.identity);
 			// The cursor moves by the piece's width, while the spawn distance is 3 shorter, so the
 			// next piece is made before the gap comes into view. For example, XXL moves 16 and the
 			// next is due after 13.
@@ -585,20 +585,20 @@ public class GamePlayBackground : MonoBehaviour {
 			DistanceRequiredForNextMoutain = 13F;
 		}
 		else if (Size == 2) {
-			Vector3 RandomPositionVector = new Vector3 (CurrentMountainTreesObjX, -1.74F, CurrentMountainTreesObjZ);			
-			SingleMountainTrees = Instantiate (MountainTreesXL, RandomPositionVector, Quaternion.identity);
+			Vector3 Position = new Vector3 (CurrentMountainTreesObjX, -1.74F, CurrentMountainTreesObjZ);			
+			SingleMountainTrees = Instantiate (MountainTreesXL, Position, Quaternion.identity);
 			CurrentMountainTreesObjX += 18F;
 			DistanceRequiredForNextMoutain = 15F;
 		}
 		else if (Size == 1) {
-			Vector3 RandomPositionVector = new Vector3 (CurrentMountainTreesObjX, -2F, CurrentMountainTreesObjZ);
-			SingleMountainTrees = Instantiate (MountainTreesL, RandomPositionVector, Quaternion.identity);
+			Vector3 Position = new Vector3 (CurrentMountainTreesObjX, -2F, CurrentMountainTreesObjZ);
+			SingleMountainTrees = Instantiate (MountainTreesL, Position, Quaternion.identity);
 			CurrentMountainTreesObjX += 10F;
 			DistanceRequiredForNextMoutain = 7F;
 		}
 		else {
-			Vector3 RandomPositionVector = new Vector3 (CurrentMountainTreesObjX, -2.386F, CurrentMountainTreesObjZ);
-			SingleMountainTrees = Instantiate (MountainTreesM, RandomPositionVector, Quaternion.identity);
+			Vector3 Position = new Vector3 (CurrentMountainTreesObjX, -2.386F, CurrentMountainTreesObjZ);
+			SingleMountainTrees = Instantiate (MountainTreesM, Position, Quaternion.identity);
 			CurrentMountainTreesObjX+=10F;
 			DistanceRequiredForNextMoutain = 7F;
 		}
@@ -608,9 +608,9 @@ public class GamePlayBackground : MonoBehaviour {
 	
 	private void AddBuildingTreesInMountainLayer()
 	{
-		Vector3 RandomPositionVector = new Vector3 (CurrentMountainTreesObjX, -2.53F, CurrentMountainTreesObjZ);
+		Vector3 Position = new Vector3 (CurrentMountainTreesObjX, -2.53F, CurrentMountainTreesObjZ);
 		
-		GameObject BuildingTreesObject = Instantiate (BuildingTrees,RandomPositionVector , Quaternion.identity);
+		GameObject BuildingTreesObject = Instantiate (BuildingTrees,Position , Quaternion.identity);
 		CurrentMountainTreesObjX += 10F;
 		DistanceRequiredForNextMoutain = 7F;
 		BuildingTreesObject.transform.parent = MoutainLayer.transform;
@@ -623,8 +623,8 @@ public class GamePlayBackground : MonoBehaviour {
 		// Each windmill steps back 5 and then moves forward 8, so each one moves the layer cursor
 		// forward by 3 and overlaps the piece before it.
 		CurrentMountainTreesObjX -=5F;
-		Vector3 RandomPositionVector = new Vector3 (CurrentMountainTreesObjX, -2.15F, 0.5F);
-		GameObject WindMillObject = Instantiate (WindMill, RandomPositionVector, Quaternion.identity);
+		Vector3 Position = new Vector3 (CurrentMountainTreesObjX, -2.15F, 0.5F);
+		GameObject WindMillObject = Instantiate (WindMill, Position, Quaternion.identity);
 		CurrentMountainTreesObjX += 8F;
 		WindMillObject.transform.parent = MoutainLayer.transform;
 		
@@ -637,13 +637,13 @@ public class GamePlayBackground : MonoBehaviour {
 		// 2.5). A plain pit comes about two times in three, a water pit about one in three.
 		int RandomIndex = (int)Random.Range(1f,2.5f);
 		
-		Vector3 RandomPositionVector = new Vector3 (CurrentMountainTreesObjX, -3.729F, 0F);
+		Vector3 Position = new Vector3 (CurrentMountainTreesObjX, -3.729F, 0F);
 		GameObject PitObject;
 		if (RandomIndex == 1) {
-			PitObject = Instantiate (GroundWithPit, RandomPositionVector, Quaternion.identity);
+			PitObject = Instantiate (GroundWithPit, Position, Quaternion.identity);
 		}
 		else {
-			PitObject = Instantiate (GroundWithWaterPit, RandomPositionVector, Quaternion.identity);
+			PitObject = Instantiate (GroundWithWaterPit, Position, Quaternion.identity);
 		}
 		// A pit takes one floor tile width (8.08) in the mountain layer, and the next item is due
 		// after the same distance.
@@ -721,13 +721,13 @@ public class GamePlayBackground : MonoBehaviour {
 		}
 
 		
-		Vector3 RandomPositionVector = new Vector3 (CurrentFloorObjectX, CurrentFloorObjectY, CurrentFloorObjectZ);
+		Vector3 Position = new Vector3 (CurrentFloorObjectX, CurrentFloorObjectY, CurrentFloorObjectZ);
 		GameObject GroundFloorObject;
 		if (Shining) {
-			GroundFloorObject = Instantiate (GroundWithShiningGrass, RandomPositionVector, Quaternion.identity);
+			GroundFloorObject = Instantiate (GroundWithShiningGrass, Position, Quaternion.identity);
 		}
 		else {
-			GroundFloorObject = Instantiate (GroundWithGrass, RandomPositionVector, Quaternion.identity);
+			GroundFloorObject = Instantiate (GroundWithGrass, Position, Quaternion.identity);
 		}
 		
 		GroundFloorObject.transform.parent = Floor.transform;
@@ -974,20 +974,20 @@ public class GamePlayBackground : MonoBehaviour {
 	
 					    // Monkey Dance view
 	private void LoadMonkeyDanceAssets(){
-		Vector3 RandomPositionVector = new Vector3 (0.0F, 0.0F, 0.1F);
+		Vector3 Position = new Vector3 (0.0F, 0.0F, 0.1F);
 		
 		// Other monkey
-		DancingMonkey1Step1 = (GameObject)Instantiate(Resources.Load("MonkeyDance1"), RandomPositionVector, Quaternion.identity);
-		DancingMonkey1Step2 = (GameObject)Instantiate(Resources.Load("MonkeyDance2"), RandomPositionVector, Quaternion.identity);
-		DancingMonkey1Step3 = (GameObject)Instantiate(Resources.Load("MonkeyDance3"), RandomPositionVector, Quaternion.identity);
-		DancingMonkey1Step4 = (GameObject)Instantiate(Resources.Load("MonkeyDance4"), RandomPositionVector, Quaternion.identity);
+		DancingMonkey1Step1 = (GameObject)Instantiate(Resources.Load("MonkeyDance1"), Position, Quaternion.identity);
+		DancingMonkey1Step2 = (GameObject)Instantiate(Resources.Load("MonkeyDance2"), Position, Quaternion.identity);
+		DancingMonkey1Step3 = (GameObject)Instantiate(Resources.Load("MonkeyDance3"), Position, Quaternion.identity);
+		DancingMonkey1Step4 = (GameObject)Instantiate(Resources.Load("MonkeyDance4"), Position, Quaternion.identity);
 		
-		DancingMonkey2Step1 = (GameObject)Instantiate(Resources.Load("MonkeyDance5"), RandomPositionVector, Quaternion.identity);
+		DancingMonkey2Step1 = (GameObject)Instantiate(Resources.Load("MonkeyDance5"), Position, Quaternion.identity);
 		// Both monkeys share the MonkeyDance2 to MonkeyDance4 prefabs but get separate instances.
 		// Only their first frames differ.
-		DancingMonkey2Step2 = (GameObject)Instantiate(Resources.Load("MonkeyDance2"), RandomPositionVector, Quaternion.identity);
-		DancingMonkey2Step3 = (GameObject)Instantiate(Resources.Load("MonkeyDance3"), RandomPositionVector, Quaternion.identity);
-		DancingMonkey2Step4 = (GameObject)Instantiate(Resources.Load("MonkeyDance4"), RandomPositionVector, Quaternion.identity);
+		DancingMonkey2Step2 = (GameObject)Instantiate(Resources.Load("MonkeyDance2"), Position, Quaternion.identity);
+		DancingMonkey2Step3 = (GameObject)Instantiate(Resources.Load("MonkeyDance3"), Position, Quaternion.identity);
+		DancingMonkey2Step4 = (GameObject)Instantiate(Resources.Load("MonkeyDance4"), Position, Quaternion.identity);
 		
 		DancingMonkey1Step1.transform.parent = MonkeyDanceView.transform;
 		DancingMonkey1Step2.transform.parent = MonkeyDanceView.transform;
