@@ -26,9 +26,9 @@ public class APIManager : MonoBehaviour
 	{
 		string URL = HostURL + "User/add_user";
 
-		WWWForm API = new WWWForm ();
-		API.AddField ("device_unique_identifier",DeviceUniqueIdentifier());
-		API.AddField ("api_version",ApplicationVersion);
+		WWWForm Form = new WWWForm ();
+		Form.AddField ("device_unique_identifier",DeviceUniqueIdentifier());
+		Form.AddField ("api_version",ApplicationVersion);
 
 		string CipherString = DeviceType () + CipherKey + DeviceUniqueIdentifier() + CipherKey + ApplicationVersion + CipherKey;
 
@@ -36,7 +36,7 @@ public class APIManager : MonoBehaviour
 		headers ["Devicetype"] = DeviceType();
 		headers ["Cipher"] = Md5Sum(CipherString);
 
-		WWW deviceRegisterID = new WWW (URL,API.data,headers);
+		WWW deviceRegisterID = new WWW (URL,Form.data,headers);
 		StartCoroutine (SplashManager.Instance.WaitForDeviceRegistration(deviceRegisterID));
 	}
 
@@ -347,8 +347,8 @@ public class APIManager : MonoBehaviour
 	{
 		string URL = HostURL + "User/get_user_life";
 
-		WWWForm API = new WWWForm ();
-		API.AddField ("user_id",DBManager.UserId ());
+		WWWForm Form = new WWWForm ();
+		Form.AddField ("user_id",DBManager.UserId ());
 
 		string CipherString = DeviceType () + CipherKey + DBManager.UserId () + CipherKey;
 
@@ -356,7 +356,7 @@ public class APIManager : MonoBehaviour
 		headers ["Devicetype"] = DeviceType();
 		headers ["Cipher"] = Md5Sum(CipherString);
 		
-		WWW MyLife = new WWW (URL,API.data,headers);
+		WWW MyLife = new WWW (URL,Form.data,headers);
 		StartCoroutine (WaitForGetUserLife(MyLife));
 
 	}
@@ -389,9 +389,9 @@ public class APIManager : MonoBehaviour
 	{
 		string URL = HostURL + "User/update_life";
 		
-		WWWForm API = new WWWForm ();
-		API.AddField ("user_id",DBManager.UserId());
-		API.AddField ("life",DBManager.RemainingAttempts());
+		WWWForm Form = new WWWForm ();
+		Form.AddField ("user_id",DBManager.UserId());
+		Form.AddField ("life",DBManager.RemainingAttempts());
 
 		string CipherString = DeviceType () + CipherKey + DBManager.UserId () + CipherKey + DBManager.RemainingAttempts () + CipherKey ;
 		
@@ -399,7 +399,7 @@ public class APIManager : MonoBehaviour
 		headers ["Devicetype"] = DeviceType();
 		headers ["Cipher"] = Md5Sum(CipherString);
 		
-		WWW UserLife = new WWW (URL,API.data,headers);
+		WWW UserLife = new WWW (URL,Form.data,headers);
 		StartCoroutine (WaitForUpdateLife(UserLife));
 	}
 
@@ -424,8 +424,8 @@ public class APIManager : MonoBehaviour
 	{
 		string URL = HostURL + "User/user_invite";
 		
-		WWWForm API = new WWWForm ();
-		API.AddField ("user_id",DBManager.UserId());
+		WWWForm Form = new WWWForm ();
+		Form.AddField ("user_id",DBManager.UserId());
 
 		string CipherString = DeviceType () + CipherKey + DBManager.UserId () + CipherKey ;
 		
@@ -433,8 +433,8 @@ public class APIManager : MonoBehaviour
 		headers ["Devicetype"] = DeviceType();
 		headers ["Cipher"] = Md5Sum(CipherString);
 		
-		WWW reqResend = new WWW (URL,API.data,headers);
-		StartCoroutine (WaitForUserInvite(reqResend));
+		WWW Response = new WWW (URL,Form.data,headers);
+		StartCoroutine (WaitForUserInvite(Response));
 	}
 
 

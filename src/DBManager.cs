@@ -291,9 +291,9 @@ public static class DBManager
 			// Only the date is rewritten on rollover, so the stored time of day stays at its
 			// first-saved value. Example: first save at 10:00; a server time 23h59m later does not
 			// roll over, but 24h later does, and the reference stays at 10:00.
-			string LastLocationSaveDateString = DBManager.LastServerDate () + " " + DBManager.LastServerTime ();
-			DateTime LastLocationSaveDate = DateTime.ParseExact (LastLocationSaveDateString, "dd-MM-yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
-			TimeSpan ts = ServerDate - LastLocationSaveDate;
+			string LastServerDateTimeString = DBManager.LastServerDate () + " " + DBManager.LastServerTime ();
+			DateTime LastServerDateTime = DateTime.ParseExact (LastServerDateTimeString, "dd-MM-yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+			TimeSpan ts = ServerDate - LastServerDateTime;
 			double differenceInHours = ts.TotalHours;
 			if (differenceInHours >= 24) {
 				//new date..save
@@ -328,15 +328,15 @@ public static class DBManager
 	/// </summary>
 	public static void SetLastServerDate(string ServerDateTime)
 	{
-		DateTime LastServerDate=DateTime.ParseExact(ServerDateTime, "dd-MM-yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
-		string currentDate = LastServerDate.ToString("dd-MM-yyyy");
+		DateTime ServerDate=DateTime.ParseExact(ServerDateTime, "dd-MM-yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+		string currentDate = ServerDate.ToString("dd-MM-yyyy");
 		PlayerPrefs.SetString("LastServerDate",currentDate);
 	}
 
 	public static void SetLastServerTime(string ServerDateTime)
 	{
-		DateTime LastServerDate=DateTime.ParseExact(ServerDateTime, "dd-MM-yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
-		string currentTime=LastServerDate.ToString("HH:mm:ss");
+		DateTime ServerDate=DateTime.ParseExact(ServerDateTime, "dd-MM-yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+		string currentTime=ServerDate.ToString("HH:mm:ss");
 		PlayerPrefs.SetString("LastServerTime",currentTime);
 	}
 
@@ -425,9 +425,9 @@ public static class DBManager
 		return PlayerPrefs.GetString ("LifeStartTime");
 	}
 
-	public static void DifferenceTime(string lifestarttime)
+	public static void DifferenceTime(string differencetime)
 	{
-		PlayerPrefs.SetString ("DifferenceTime", lifestarttime);
+		PlayerPrefs.SetString ("DifferenceTime", differencetime);
 	}
 
 	public static string GetDifferenceTime()
