@@ -288,12 +288,12 @@ public class Splash : MonoBehaviour
 	{
 		float xPosition = 0;
 		
-		GameObject newCharGameObject = Instantiate (CharGameObject, new Vector3 (xPosition, 0f, 0f), Quaternion.identity);
-		newCharGameObject.transform.localScale = Vector3.one;
+		GameObject dollarGameObject = Instantiate (CharGameObject, new Vector3 (xPosition, 0f, 0f), Quaternion.identity);
+		dollarGameObject.transform.localScale = Vector3.one;
 		// Assigning transform.parent keeps the world position given to Instantiate, so offsets are
 		// laid out first and the parent is moved afterwards.
-		newCharGameObject.transform.parent = TotalAmountGo.transform;
-		newCharGameObject.GetComponent<SpriteRenderer> ().sprite = YellowDollarSym;
+		dollarGameObject.transform.parent = TotalAmountGo.transform;
+		dollarGameObject.GetComponent<SpriteRenderer> ().sprite = YellowDollarSym;
 
 		xPosition += 0.63f;
 
@@ -312,10 +312,10 @@ public class Splash : MonoBehaviour
 					xPosition -= 0.15f;
 				}
 
-				GameObject commainstGameObject = Instantiate (CharGameObject, new Vector3 (xPosition, -0.3f, 0f), Quaternion.identity);
-				commainstGameObject.transform.localScale = Vector3.one;
-				commainstGameObject.transform.parent = TotalAmountGo.transform;
-				commainstGameObject.GetComponent<SpriteRenderer> ().sprite = YellowCommaSign;
+				GameObject commaGameObject = Instantiate (CharGameObject, new Vector3 (xPosition, -0.3f, 0f), Quaternion.identity);
+				commaGameObject.transform.localScale = Vector3.one;
+				commaGameObject.transform.parent = TotalAmountGo.transform;
+				commaGameObject.GetComponent<SpriteRenderer> ().sprite = YellowCommaSign;
 
 				xPosition += 0.45f;
 				if (digits [i] == 0) {
@@ -385,10 +385,10 @@ public class Splash : MonoBehaviour
 					xPosition -= 0.15f;
 				}
 				
-				GameObject commainstGameObject = Instantiate (CharGameObject, new Vector3 (xPosition, -0.3f, 0f), Quaternion.identity);
-				commainstGameObject.transform.localScale = Vector3.one;
-				commainstGameObject.transform.parent = RewardedAmountGo.transform;
-				commainstGameObject.GetComponent<SpriteRenderer> ().sprite = YellowCommaSign;
+				GameObject commaGameObject = Instantiate (CharGameObject, new Vector3 (xPosition, -0.3f, 0f), Quaternion.identity);
+				commaGameObject.transform.localScale = Vector3.one;
+				commaGameObject.transform.parent = RewardedAmountGo.transform;
+				commaGameObject.GetComponent<SpriteRenderer> ().sprite = YellowCommaSign;
 
 				xPosition += 0.45f;
 				if (digits [i] == 0) {
@@ -456,10 +456,10 @@ public class Splash : MonoBehaviour
 					xPosition -= 0.15f;
 				}
 				
-				GameObject commainstGameObject = Instantiate (CharGameObject, new Vector3 (xPosition, -0.3f, 0f), Quaternion.identity);
-				commainstGameObject.transform.localScale = Vector3.one;
-				commainstGameObject.transform.parent = DonatedAmountGo.transform;
-				commainstGameObject.GetComponent<SpriteRenderer> ().sprite = YellowCommaSign;
+				GameObject commaGameObject = Instantiate (CharGameObject, new Vector3 (xPosition, -0.3f, 0f), Quaternion.identity);
+				commaGameObject.transform.localScale = Vector3.one;
+				commaGameObject.transform.parent = DonatedAmountGo.transform;
+				commaGameObject.GetComponent<SpriteRenderer> ().sprite = YellowCommaSign;
 
 				xPosition += 0.45f;
 				

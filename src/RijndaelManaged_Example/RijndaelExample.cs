@@ -93,7 +93,7 @@ namespace RijndaelManaged_Example
             return plaintext;
         }
 
-        public static string Base64ToBytes(string text)
+        public static string StringToBase64(string text)
         {
             return Convert.ToBase64String(Encoding.ASCII.GetBytes(text));
         }

@@ -115,7 +115,7 @@ namespace Game.Tests
 			Assert.Equal ("Keep $1", call ("DecryptStringFromBytes", new object[] { secret, key, iv }));
 			Assert.Throws<ArgumentNullException> (() => call ("EncryptStringToBytes", new object[] { "", key, iv }));
 			Assert.Throws<ArgumentNullException> (() => call ("DecryptStringFromBytes", new object[] { secret, key, null }));
-			Assert.Equal ("S2VlcCAkMQ==", call ("Base64ToBytes", new object[] { "Keep $1" }));
+			Assert.Equal ("S2VlcCAkMQ==", call ("StringToBase64", new object[] { "Keep $1" }));
 		}
 	}
 }

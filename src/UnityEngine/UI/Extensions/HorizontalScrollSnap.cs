@@ -341,7 +341,7 @@ namespace UnityEngine.UI.Extensions
         }
         #endregion
 
-        #region Public Methods for dynamic './adding/removing
+        #region Public Methods for dynamic adding/removing
         /// <summary>
         /// Add a child to the scroller
         /// </summary>
@@ -370,17 +370,17 @@ namespace UnityEngine.UI.Extensions
             }
 
             _scroll_rect.horizontalNormalizedPosition = 0;
-            var i2 = 0;
+            var i = 0;
             foreach (Transform child in _screensContainer.transform)
             {
-                if (i2 == index) {
+                if (i == index) {
 
                     child.SetParent(null);
                     ChildRemoved = child.gameObject;
                     break;
                 }
 
-                i2++;
+                i++;
             }
 
             DistributePages();

@@ -227,10 +227,10 @@ namespace UnityEngine.UI.Extensions
 		}
 
 		public  int CurrentScreen(){
-			Vector3 tem = FindClosestFrom(_screensContainer.localPosition, _positions); 
+			Vector3 pos = FindClosestFrom(_screensContainer.localPosition, _positions); 
 
 			//Check which it matchs
-			return _currentScreen = GetPageforPosition (tem); 
+			return _currentScreen = GetPageforPosition (pos); 
 		}
 
 
@@ -327,14 +327,14 @@ namespace UnityEngine.UI.Extensions
 
 			_scroll_rect.horizontalNormalizedPosition = 0f;
 
-			Transform child = _screensContainer.transform;
+			Transform container = _screensContainer.transform;
 			int i =0;
 
 			//get child by index (using index from outside)
-			foreach(Transform children in child){
+			foreach(Transform child in container){
 				if(i == index){
-					children.SetParent(null);
-					ChildRemoved = children.gameObject;
+					child.SetParent(null);
+					ChildRemoved = child.gameObject;
 					break;
 				}
 				i++;
@@ -742,8 +742,8 @@ namespace UnityEngine.UI.Extensions
 		void OnDestroy()
 		{
 
-			GameObject [] msgs = GameObject.FindObjectsOfType<GameObject>();
-			foreach (var item in msgs) {
+			GameObject [] gameObjects = GameObject.FindObjectsOfType<GameObject>();
+			foreach (var item in gameObjects) {
 				if (item.scene == gameObject.scene) {
 					Destroy (item);
 				}
