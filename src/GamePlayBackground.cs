@@ -647,8 +647,8 @@ public class GamePlayBackground : MonoBehaviour {
 		}
 		// A pit takes one floor tile width (8.08) in the mountain layer, and the next item is due
 		// after the same distance.
-		CurrentMountainTreesObjX += 8.08F;
-		DistanceRequiredForNextMoutain = 8.08F;
+		CurrentMountainTreesObjX += CurrentFloorWidth;
+		DistanceRequiredForNextMoutain = CurrentFloorWidth;
 		PitObject.transform.parent = MoutainLayer.transform;
 		MountainTreesObjects.Add (PitObject);
 		// The same pit is put in two lists. The floor generator uses PitObjectsForFloor to leave a
@@ -707,7 +707,7 @@ public class GamePlayBackground : MonoBehaviour {
 				PitObjectsForFloor.Remove(g);
 				return;
 			}
-			else if(g.transform.position.x - CurrentFloorObjectX < 8.08F){
+			else if(g.transform.position.x - CurrentFloorObjectX < CurrentFloorWidth){
 
 			  	PitIsJustAdded = true;
 				// The pit starts inside the next tile's span, so the tile is pulled back to butt

@@ -488,15 +488,15 @@ public class Splash : MonoBehaviour
 		if (digits.Length == 1) {
 			fixPosX = 4.33f;
 		} else if (digits.Length == 2) {
-			fixPosX = 3.9599998f;
+			fixPosX = -0.74f + 4.7f;
 		} else if (digits.Length == 3) {
-			fixPosX = 3.5899997f;
+			fixPosX = -1.11f + 4.7f;
 		} else if (digits.Length == 4) {
 			fixPosX = 3.02f;
 		} else if (digits.Length == 5) {
-			fixPosX = 2.4999998f;
+			fixPosX = -2.2f + 4.7f;
 		} else {
-			fixPosX = 2.2499998f;
+			fixPosX = -2.45f + 4.7f;
 		}
 		DonatedAmountGo.transform.position = new Vector3 (fixPosX, -18.7f, 0f);
 		
