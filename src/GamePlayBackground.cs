@@ -97,7 +97,7 @@ public class GamePlayBackground : MonoBehaviour {
 	private Advert CurrentAd;
 	private CustomAd CurrentCustomAd;
 
-					    // Gui création
+					    // Gui creation
 	public GameObject SmsShareButton;
 	public GameObject MorePlaysButton;
 	public GameObject Earned;
